@@ -65,9 +65,11 @@ public class GameEndManager : MonoBehaviour
     //save coins before going to main menu
     public void BackToMainMenu()
     {
-        // Loads without a KeyExists check, unlike Start, so this expects the key to be saved
-        // already.
-        coinAmount = ES3.Load<float>("collisionAmount");
+        // Without a saved key, coinAmount keeps the 0 that Start left.
+        if (ES3.KeyExists("collisionAmount"))
+        {
+            coinAmount = ES3.Load<float>("collisionAmount");
+        }
         coinAmount += player.collisionAmount;
         ES3.Save("collisionAmount", coinAmount);
         Invoke("ToMainMenu", 0.2f);
