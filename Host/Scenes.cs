@@ -78,12 +78,12 @@ public static class Scenes
         ballPrefab.tag = "Ball";
         var ball = ballPrefab.AddComponent<BallBehaviour>();
         ball.timeMode = timeMode;
-        ball.lebensAnzeige = Label("Hitpoints", "", true, ballPrefab.transform);
+        ball.lebensAnzeige = Label("Hitpoints", "30", true, ballPrefab.transform);
         ball.playerHit = playerHit;
         ball.enemyHit = enemyHit;
         GameObject fakeBallPrefab = Moving(Prefab("FakeBall"), false, 0.5f, 0.5f);
         var fakeBall = fakeBallPrefab.AddComponent<FakeBallBehaviour>();
-        fakeBall.lebensAnzeige = Label("Hitpoints", "", true, fakeBallPrefab.transform);
+        fakeBall.lebensAnzeige = Label("Hitpoints", "30", true, fakeBallPrefab.transform);
         fakeBall.playerHit = playerHit;
         fakeBall.enemyHit = enemyHit;
 
