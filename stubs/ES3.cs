@@ -49,11 +49,8 @@ public static class ES3
 
 public abstract class ES3Type
 {
-    public Type type;
-
     protected ES3Type(Type type)
     {
-        this.type = type;
     }
 
     public abstract void Write(object obj, ES3Writer writer);

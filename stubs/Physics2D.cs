@@ -97,7 +97,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null) || Overlap(a.bounds, b.bounds) == null)
+                    Bounds? overlap = Overlap(a.bounds, b.bounds);
+                    if ((a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null) || overlap == null)
                     {
                         continue;
                     }
@@ -113,7 +114,7 @@ namespace UnityEngine
                     }
                     else
                     {
-                        Hit(a, b);
+                        Hit(a, b, overlap.Value);
                     }
                 }
             }
@@ -146,7 +147,7 @@ namespace UnityEngine
         /// A solid contact: the non-kinematic side is pushed out along the shallower axis and its
         /// velocity on that axis turned away; then both sides get OnCollisionEnter2D.
         /// </summary>
-        static void Hit(Collider2D a, Collider2D b)
+        static void Hit(Collider2D a, Collider2D b, Bounds overlap)
         {
             Rigidbody2D bodyA = a.GetComponent<Rigidbody2D>(), bodyB = b.GetComponent<Rigidbody2D>();
             bool movesA = bodyA != null && !bodyA.isKinematic;
@@ -154,7 +155,6 @@ namespace UnityEngine
             {
                 return;
             }
-            Bounds overlap = Overlap(a.bounds, b.bounds).Value;
             Collider2D moving = movesA ? a : b, other = movesA ? b : a;
             Rigidbody2D body = movesA ? bodyA : bodyB;
             Vector3 position = moving.transform.position;

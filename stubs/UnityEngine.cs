@@ -91,7 +91,7 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            return Engine.Live.SelectMany(g => g.components).Where(c => c.alive && type.IsInstanceOfType(c)).ToArray();
+            return Engine.Live.SelectMany(g => g.GetComponents<Component>()).Where(type.IsInstanceOfType).ToArray();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
@@ -254,7 +254,7 @@ namespace UnityEngine
             {
                 Call(invoke.target, invoke.method);
             }
-            foreach (Object obj in doomed.ToList())
+            foreach (Object obj in doomed)
             {
                 Kill(obj);
             }
