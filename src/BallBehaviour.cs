@@ -43,7 +43,7 @@ public class BallBehaviour : MonoBehaviour
     {
         // In time mode hitpoints never drop and the ball is never destroyed here; it ends only at
         // a goal or by leaving the field.
-        if (hitpoints <= 0 && !timeMode)
+        if (hitpoints <= 0 && !timeMode && !destroyed)
         {
             destroyed = true;
             // instantiateBoom also schedules the next ball in 4 seconds, so destroying a ball here
@@ -87,8 +87,8 @@ public class BallBehaviour : MonoBehaviour
 
         if (col.gameObject.name == "Goall")
         {
-            // Set before Destroy so the trigger that fires as the ball leaves the field does not
-            // spawn a second replacement.
+            // Set before Destroy so neither Update nor the trigger that fires as the ball leaves the
+            // field spawns a second replacement.
             destroyed = true;
             gameManager.instantiateBoom();
             Destroy(gameObject);

@@ -20,6 +20,11 @@ public class BitCoinCollecter : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        // Only a ball uses up the pickup; any other collider passes through.
+        if (collision.gameObject.GetComponent<BallBehaviour>() == null)
+        {
+            return;
+        }
         if (collision.gameObject.name == "Ball(Clone)" && !collected)
         {
             // Random.Range(1f, 5f) rounded gives 1 to 5, so 10, 20, 30, 40 or 50 coins.
@@ -64,8 +69,7 @@ public class BitCoinCollecter : MonoBehaviour
             spawnScript.powerUpSpawned = false;
         }
 
-        // Reached for any trigger, not only listed balls, so any collider, paddles included, uses
-        // up the pickup without awarding coins.
+        // Reached for every ball contact, so the pickup is used up by the first ball.
         collected = true;
         skin.enabled = false;
         Instantiate(destroyParticle, transform);

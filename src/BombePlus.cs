@@ -20,6 +20,11 @@ public class BombePlus : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        // Only a ball uses up the pickup; any other collider passes through.
+        if (collision.gameObject.GetComponent<BallBehaviour>() == null)
+        {
+            return;
+        }
         if (collision.gameObject.name == "Ball(Clone)" && !collected)
         {
             ballScript.SpawnNewFakeBall();
@@ -51,8 +56,7 @@ public class BombePlus : MonoBehaviour
             audioManager.Play("PickUp");
         }
 
-        // Unlike the award above, this particle plays for any collider the first time, even one
-        // that spawns nothing.
+        // This particle plays for the first ball, even when SpawnNewFakeBall spawns nothing.
         if (!collected)
         {
             Instantiate(destroyParticle, transform);

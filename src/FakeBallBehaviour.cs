@@ -34,7 +34,7 @@ public class FakeBallBehaviour : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (hitpoints <= 0)
+        if (hitpoints <= 0 && !destroyed)
         {
             destroyed = true;
             gameManager.instantiateFakeBoom();

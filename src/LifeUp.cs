@@ -30,6 +30,11 @@ public class LifeUp : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        // Only a ball uses up the pickup; any other collider passes through.
+        if (collision.gameObject.GetComponent<BallBehaviour>() == null)
+        {
+            return;
+        }
         if (collision.gameObject.name == "Ball(Clone)" && !collected)
         {
             BallBehaviour ball = collision.gameObject.GetComponent<BallBehaviour>();
@@ -142,8 +147,7 @@ public class LifeUp : MonoBehaviour
         {
             Instantiate(destroyParticle, transform);            
         }
-        // This runs for every trigger contact, including colliders that are none of the listed
-        // balls.
+        // This runs for every ball contact, the first and any later one.
         collected = true;
         skin.enabled = false;
         // The particle is parented to this object and dies with it, so the delay gives it time to

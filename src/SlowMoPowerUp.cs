@@ -24,6 +24,11 @@ public class SlowMoPowerUp : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        // Only a ball uses up the pickup; any other collider passes through.
+        if (collision.gameObject.GetComponent<BallBehaviour>() == null)
+        {
+            return;
+        }
         if (collision.gameObject.name == "BallLila(Clone)" && !collected)
         {
             audioManager.Play("PickUp");

@@ -52,10 +52,11 @@ public class GameTests
     static Image Picture(string name) => Named(name).GetComponent<Image>();
     static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
-    static void PickUp(int powerUp)
+    static GameObject PickUp(int powerUp, string ball = "Ball(Clone)")
     {
-        UnityEngine.Object.Instantiate(Find<PowerUpSpawnScript>().powerUps[powerUp], Named("Ball(Clone)").transform);
+        GameObject pickUp = UnityEngine.Object.Instantiate(Find<PowerUpSpawnScript>().powerUps[powerUp], Named(ball).transform);
         Run("wait 0.05");
+        return pickUp;
     }
 
     [Fact]
@@ -196,6 +197,17 @@ public class GameTests
         Assert.Contains("sound: BallExplosion", output.ToString());
         Run("wait 4");
         Assert.NotNull(Named("Ball(Clone)"));
+
+        // A ball with one hitpoint left explodes once at a goal.
+        GameObject ball = Named("Ball(Clone)");
+        ball.GetComponent<BallBehaviour>().hitpoints = 1;
+        ball.transform.position = new Vector3(13.2f, 4, 0);
+        ball.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+        Run("wait 0.1");
+        Assert.Equal(Color.white, Picture("EnemyLife3").color);
+        Assert.NotEqual(Color.white, Picture("EnemyLife2").color);
+        Run("wait 4.1");
+        Assert.Single(Engine.Live, g => g.name == "Ball(Clone)");
     }
 
     [Fact]
@@ -233,9 +245,17 @@ public class GameTests
         Assert.NotNull(Named("FakeBall(Clone)"));
         Find<PlayerScript>().Damage();
         Named("Ball(Clone)").GetComponent<BallBehaviour>().lastHitWasPlayer = true;
-        PickUp(2);
+        // The extra ball passes through the pickups; the main ball then takes them.
+        GameObject[] pickUps = { PickUp(0, "FakeBall(Clone)"), PickUp(2, "FakeBall(Clone)"), PickUp(3, "FakeBall(Clone)") };
+        coins = Find<PlayerScript>().collisionAmount;
+        foreach (GameObject pickUp in pickUps)
+        {
+            pickUp.transform.SetParent(Named("Ball(Clone)").transform);
+            pickUp.transform.localPosition = Vector3.zero;
+        }
+        Run("wait 0.05");
+        Assert.True(Find<PlayerScript>().collisionAmount > coins);
         Assert.Equal(new Color(0, 0, 1), Picture("PlayerLife3").color);
-        PickUp(3);
         Assert.True(Picture("Clock1").enabled);
     }
 
