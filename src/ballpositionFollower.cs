@@ -84,21 +84,19 @@ public class ballpositionFollower : MonoBehaviour
     public void Explode()
     {
         // Every collider in the circle counts, so one explosion can hit both player and enemy.
-        Collider2D[] collider = Physics2D.OverlapCircleAll(new Vector2(transform.position.x, transform.position.y), radius);
+        Collider2D[] colliders = Physics2D.OverlapCircleAll(new Vector2(transform.position.x, transform.position.y), radius);
 
-        foreach (Collider2D c in collider)
+        foreach (Collider2D c in colliders)
         {
             if (c.gameObject.name == "Player")
             {
-                PlayerScript player = c.GetComponent<PlayerScript>();
-                player.Damage();
+                c.GetComponent<PlayerScript>().Damage();
                 print("autsch");
             }
 
             if (c.gameObject.name == "Enemy")
             {
-                EnemyScript enemy = c.GetComponent<EnemyScript>();
-                enemy.Damage();
+                c.GetComponent<EnemyScript>().Damage();
                 print("wixxer");
             }
         }
